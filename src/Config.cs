@@ -1,0 +1,9 @@
+namespace CalbeFen
+{
+    public class Config
+    {
+        public string Login;
+        public string Password;
+        public string Server;
+    }
+}
