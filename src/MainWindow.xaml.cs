@@ -29,7 +29,7 @@ namespace CalbeFen
                 Args = Environment.GetCommandLineArgs();
                 FileService.CheckConfigFile(ConfigPath);
                 Config = FileService.ReadConfig(ConfigPath);
-                Parameters = FileService.ReadParameters(Args[1]);
+                if (Args.Length > 1) Parameters = FileService.ReadParameters(Args[1]);
 
                 if (Config.Login != "admin" || Config.Password != "<ADMIN_PASSWORD_HASH>")
                 {
@@ -285,6 +285,7 @@ namespace CalbeFen
             fileRepositoryWindow.TextBox_UserName.Text = fileController.Parameters.User.Login;
             fileRepositoryWindow.TextBox_UserCode.Text = fileController.Parameters.User.Id;
             fileRepositoryWindow.TextBox_UserFirstName.Text = fileController.Parameters.User.FirstName + " " + fileController.Parameters.User.LastName;
+            fileRepositoryWindow.RichTextBox_Description.AppendText(fileController.Parameters.Description);
             fileRepositoryWindow.Show();
 
         }
