@@ -180,6 +180,7 @@ namespace CalbeFen
                 if (SelectedUnit.EmptyPassword)
                 {
                     password = unitsController.SaveUnitPassword(SelectedUnit.UnitId, password);
+                    if (password == null) return;
                     FileService.SaveConfig(ConfigPath, SelectedUnit.UnitId.ToString(), password);
                     Config.Password = password;
                     newPasswordWindow.Close();

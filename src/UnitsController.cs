@@ -24,6 +24,7 @@ namespace CalbeFen
     {
       var request = new RestRequest("user", Method.GET);
       var response = client.Execute<List<Unit>>(request);
+      if (response.StatusCode != HttpStatusCode.OK) throw new WebException(response.ErrorMessage);
       return JsonConvert.DeserializeObject<List<Unit>>(response.Content);
     }
     public string SaveUnitPassword(int unitId, string password)
@@ -38,6 +39,7 @@ namespace CalbeFen
         if (response.StatusCode != HttpStatusCode.Created)
         {
           MessageBox.Show(response.ErrorMessage);
+          return null;
         }
 
         return MD5Validator.GetMd5Hash(password);
