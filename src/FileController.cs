@@ -64,7 +64,7 @@ namespace CalbeFen
                 
                 var response = client.Execute<List<FileRepository>>(request);
                 if (response.StatusCode == HttpStatusCode.Unauthorized) MessageBox.Show("Błędny login lub hasło");
-                return JsonConvert.DeserializeObject<List<FileRepository>>(response.Content); 
+                return JsonConvert.DeserializeObject<List<FileRepository>>(response.Content) ?? new List<FileRepository>(); 
                 
             }
             catch
@@ -95,7 +95,13 @@ namespace CalbeFen
             if (result == true)
             {
                 string filename = dialog.FileName;
-                client.DownloadData(request).SaveAs(filename);
+                var response = client.Execute(request);
+                if (response.StatusCode != HttpStatusCode.OK)
+                {
+                    MessageBox.Show($"Response code: {response.StatusCode}\n Response content: {response.Content}\n Response error: {response.ErrorMessage}");
+                    return;
+                }
+                response.RawBytes.SaveAs(filename);
                 FileService.GenerateImportFile(filename, this.Parameters.XmlPath);
                 Application.Current.Shutdown();
             }
