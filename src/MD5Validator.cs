@@ -8,10 +8,12 @@ namespace CalbeFen
   {
     public static string GetMd5Hash(string input)
     {
-      MD5 md5Hash = MD5.Create();
-
-      // Convert the input string to a byte array and compute the hash.
-      byte[] data = md5Hash.ComputeHash(Encoding.UTF8.GetBytes(input));
+      byte[] data;
+      using (MD5 md5Hash = MD5.Create())
+      {
+        // Convert the input string to a byte array and compute the hash.
+        data = md5Hash.ComputeHash(Encoding.UTF8.GetBytes(input));
+      }
 
       // Create a new Stringbuilder to collect the bytes
       // and create a string.
