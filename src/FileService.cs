@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Runtime.InteropServices;
 using System.Xml;
 
 namespace CalbeFen
@@ -38,7 +37,7 @@ namespace CalbeFen
             return config;
         }
 
-        public static Config SaveConfig(string path, string login, [Optional] string password)
+        public static Config SaveConfig(string path, string login, string password = null)
         {
             var config = new Config();
             var doc = new XmlDocument();
