@@ -60,9 +60,7 @@ namespace CalbeFen
             if (DataGridFiles.SelectedCells.Count > 0)
             {
                 var selected = (FileRepository)DataGridFiles.SelectedItems[0];
-                var UUID = selected.UUID;
-                var filename = selected.Name;
-                fileController.GetFile(UUID, filename);
+                fileController.GetFile(selected.UUID, selected.Name);
             }
         }
 
